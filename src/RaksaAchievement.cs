@@ -1,0 +1,14 @@
+public class RaksaAchievement 
+{
+	public string id;
+	public AchievementData Data;
+
+	/// <summary>
+	/// Stores the id and data as given, with no checks.
+	/// </summary>
+	public RaksaAchievement(string s, AchievementData d) 
+	{
+		id = s;
+		Data = d;
+	}
+}

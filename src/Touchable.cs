@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// An invisible graphic that still takes every raycast over its rect.
+/// </summary>
+public class Touchable : Graphic, ICanvasRaycastFilter
+{
+    public void OnEnable()
+    {
+        base.OnEnable();
+        color = Color.clear;
+    }
+
+    public virtual bool IsInteractable()
+    {
+        return true;
+    }
+
+    public virtual bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera)
+    {
+        return true;
+    }   
+}
