@@ -1,4 +1,4 @@
-using Firebase.RemoteConfig;
+using System;
 using UniRx;
 using UnityEngine;
 using Zenject;

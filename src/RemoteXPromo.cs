@@ -2,7 +2,6 @@ using System.Linq;
 using UniRx;
 using UnityEngine;
 using Zenject;
-using Zenject.Internal;
 
 public class RemoteXPromo {
 

@@ -1,6 +1,5 @@
 using System;
 using Big;
-using SimpleJSON;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using RSG;
 using UniRx;
 using UnityEngine;
 using Zenject;

@@ -1,11 +1,9 @@
-using RSG;
 using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
 using Zenject;
-using DG.Tweening;
 
 /// <summary>
 /// Flies a suitcase from its source to the HUD and posts a notice for each suitcase found.

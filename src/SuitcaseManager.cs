@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
 using Zenject;
-using DG.Tweening;
 
 /// <summary>
 /// Binds the open button, count badge and badge visibility to the player's unopened suitcases.
@@ -37,7 +36,7 @@ public class SuitcaseManager : MonoBehaviour
     /// <summary>
     /// Subclasses can override this to drive all three bindings from another count.
     /// </summary>
-    protected virtual UniRx.IObservable<int> UnopenedSuitcases()
+    protected virtual IObservable<int> UnopenedSuitcases()
     {
         return player.UnopenedSuitcases;
     }

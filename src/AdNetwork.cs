@@ -1,0 +1,7 @@
+public enum AdNetwork
+{
+    Unity,
+    AdColony,
+    ChartBoost,
+    AppLovin
+}
