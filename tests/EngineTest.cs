@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts on an empty engine, the stand-in being one static world.</summary>
+public abstract class EngineTest : IDisposable
+{
+    protected EngineTest() => Engine.Reset();
+    public void Dispose() => Engine.Reset();
+}
