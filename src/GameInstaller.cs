@@ -16,5 +16,17 @@ public class GameInstaller : MonoInstaller
         Container.Bind<Encryptor>().AsSingle();
         Container.Bind<TimeService>().To<UnbiasedTimeService>().AsSingle();
         Container.Bind<TouchDetector>().AsSingle();
+        Container.Bind<Economies>().AsSingle();
+        Container.Bind<PlayerData>().AsSingle();
+        Container.Bind<BaseData>().AsSingle();
+        Container.Bind<UIState>().AsSingle();
+        Container.Bind<GameSettings>().AsSingle();
+        Container.Bind<GameService>().AsSingle();
+        Container.Bind<SessionService>().AsSingle().NonLazy();
+        Container.Bind<AdService>().AsSingle();
+        Container.Bind<FrequencyCaps>().AsSingle();
+        Container.Bind<LocalizationService>().AsSingle();
+        Container.Bind<GameInstantiator>().AsSingle();
+        Container.Bind<CarnivalRunner>().AsSingle().NonLazy();
     }
 }

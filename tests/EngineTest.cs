@@ -7,6 +7,10 @@ using Xunit;
 /// <summary>Each test starts on an empty engine, the stand-in being one static world.</summary>
 public abstract class EngineTest : IDisposable
 {
-    protected EngineTest() => Engine.Reset();
+    protected EngineTest()
+    {
+        Engine.Reset();
+        Ads.AdNetworks.AdLoaded.Value = true;
+    }
     public void Dispose() => Engine.Reset();
 }

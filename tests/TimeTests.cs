@@ -25,7 +25,7 @@ public class TimeTests : EngineTest
     public void NowTicksMovesWithTheLoopsUnscaledTime()
     {
         var time = Boot();
-        Engine.Step();
+        Engine.Run(2 * Engine.FrameTime);
         long start = time.NowTicks();
         Engine.Run(2.5f);
         Assert.InRange(time.NowTicks() - start, 24_990_000, 25_010_000);

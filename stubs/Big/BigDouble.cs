@@ -59,7 +59,7 @@ namespace Big
         public override int GetHashCode() => HashCode.Combine(mantissa, exponent);
 
         double ToDouble() => exponent >= 0 ? mantissa * Math.Pow(10, exponent) : mantissa / Math.Pow(10, -exponent);
-        public int ToInt() => (int)ToDouble();
+        public int ToInt() => (int)Math.Round(ToDouble(), 6);
         public float ToFloat() => (float)ToDouble();
 
         public override string ToString()

@@ -23,9 +23,9 @@ namespace UnityEngine
             Scheduler.DefaultSchedulers.TimeBasedOperations = new EngineClockScheduler();
         }
 
-        public static void Run(float seconds)
+        public static void Run(float seconds, float deltaTime = FrameTime)
         {
-            for (double end = Time.now + seconds - 1e-6; Time.now < end;) Step();
+            for (double end = Time.now + seconds - 1e-6; Time.now < end;) Step(deltaTime);
         }
 
         public static void Step(float deltaTime = FrameTime)
@@ -70,7 +70,7 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Behaviours() => Components(false).OfType<MonoBehaviour>().Where(b => b.isActiveAndEnabled);
 
         internal static IEnumerable<Component> Components(bool includeInactive) =>
-            objects.Where(o => !o.destroyed && (includeInactive || o.activeInHierarchy)).SelectMany(o => o.components).Where(c => !c.destroyed).ToList();
+            objects.Where(o => !o.dying && (includeInactive || o.activeInHierarchy)).SelectMany(o => o.components).Where(c => !c.dying).ToList();
 
         static void Send(string message)
         {
@@ -80,7 +80,8 @@ namespace UnityEngine
 
         internal static void DestroyNow(Object o)
         {
-            if (o is null || o.destroyed) return;
+            if (o is null || o.dying) return;
+            o.dying = true;
             if (o is GameObject go)
             {
                 foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
@@ -90,7 +91,7 @@ namespace UnityEngine
                 objects.Remove(go);
                 return;
             }
-            if (o is Transform t) { DestroyNow(t.gameObject); return; }
+            if (o is Transform t) { o.dying = false; DestroyNow(t.gameObject); return; }
             if (o is MonoBehaviour b)
             {
                 b.Deactivate();

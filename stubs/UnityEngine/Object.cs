@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        internal bool destroyed;
+        internal bool destroyed, dying;
         public virtual string name { get; set; }
 
         // Unity's null: a destroyed object equals null.

@@ -1,0 +1,37 @@
+using System;
+
+public class FrequencyCap
+{
+    public TimeSpan coolDown;
+    public long capSize;
+
+    public FrequencyCap(TimeSpan coolDown, long capSize)
+    {
+        this.coolDown = coolDown;
+        this.capSize = capSize;
+    }
+}
+
+public class FrequencyCapOfStartingMinute
+{
+    public long startingMinute;
+    public FrequencyCap frequencyCap;
+
+    public FrequencyCapOfStartingMinute(long startingMinute, FrequencyCap frequencyCap)
+    {
+        this.startingMinute = startingMinute;
+        this.frequencyCap = frequencyCap;
+    }
+}
+
+public class ue<TIndex, TPlacement>
+{
+    public TIndex index;
+    public TPlacement placement;
+
+    public ue(TIndex index, TPlacement placement)
+    {
+        this.index = index;
+        this.placement = placement;
+    }
+}

@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.Linq;
+using Big;
+using UniRx;
+using Zenject;
+
+/// <summary>
+/// The player's game. A new game has one BuildingState per building and one LotState per building
+/// category, holding that category's first building and not yet active.
+/// </summary>
+public class PlayerData
+{
+    // A purchase: set only by the store after a real payment.
+    public ReactiveProperty<bool> IAPBetterCarnivalBoosters = new ReactiveProperty<bool>(false);
+    public ReactiveProperty<int> LifetimeCarnivals = new ReactiveProperty<int>(0);
+    public ReactiveProperty<int> CarnivalsUntilPrestige = new ReactiveProperty<int>(0);
+    public ReactiveProperty<int> TutorialStep = new ReactiveProperty<int>(0);
+    public ReactiveProperty<BigDouble> Gold = new ReactiveProperty<BigDouble>(0);
+    public ReactiveProperty<int> Gems = new ReactiveProperty<int>(0);
+    public List<BuildingState> BuildingStates;
+    public List<LotState> LotStates;
+
+    [Inject]
+    void Init(Economies economies)
+    {
+        BuildingStates = economies.Buildings.Select(b => new BuildingState { Building = b }).ToList();
+        LotStates = economies.Buildings.GroupBy(b => b.category).Select(c => new LotState(c.First())).ToList();
+    }
+}
+
+public class BaseData
+{
+    public ReactiveProperty<int> SessionNumber = new ReactiveProperty<int>(0);
+    public ReactiveCollection<AdWatch> AdsWatched = new ReactiveCollection<AdWatch>();
+    public long TicksPlayedBefore;
+}
+
+public class AdWatch
+{
+    public AdPlacement placement;
+    public long time;
+}
