@@ -9,6 +9,7 @@ public class Economies
     public List<Building> Buildings;
     public List<BuildingEconomy> BuildingEconomies;
     public List<PlayerGoal> PlayerGoals;
+    public List<CharacterData> CharacterDatas;
 
     public Economies()
     {
@@ -24,6 +25,7 @@ public class Economies
             fullRoundLength = r.asLong(2, _ => TimeSpan.TicksPerSecond)
         }).ToList();
         PlayerGoals = Rows("goals").Select(r => new PlayerGoal { ID = r[0] }).ToList();
+        CharacterDatas = Rows("characters").GroupBy(r => int.Parse(r[0])).Select(g => new CharacterData(g)).ToList();
     }
 
     static IEnumerable<string[]> Rows(string name) => TSVParser.parser.parseResource(name).Skip(1);

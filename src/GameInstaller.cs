@@ -28,5 +28,6 @@ public class GameInstaller : MonoInstaller
         Container.Bind<LocalizationService>().AsSingle();
         Container.Bind<GameInstantiator>().AsSingle();
         Container.Bind<CarnivalRunner>().AsSingle().NonLazy();
+        Container.Bind<CharacterRunner>().AsSingle().NonLazy();
     }
 }

@@ -5,8 +5,9 @@ using UniRx;
 using Zenject;
 
 /// <summary>
-/// The player's game. A new game has one BuildingState per building and one LotState per building
-/// category, holding that category's first building and not yet active.
+/// The player's game. A new game has one BuildingState per building and one CharacterState per
+/// character, at level 0, and one LotState per building category, holding that category's first
+/// building and not yet active.
 /// </summary>
 public class PlayerData
 {
@@ -19,11 +20,13 @@ public class PlayerData
     public ReactiveProperty<int> Gems = new ReactiveProperty<int>(0);
     public List<BuildingState> BuildingStates;
     public List<LotState> LotStates;
+    public List<CharacterState> CharacterStates;
 
     [Inject]
     void Init(Economies economies)
     {
         BuildingStates = economies.Buildings.Select(b => new BuildingState { Building = b }).ToList();
+        CharacterStates = economies.CharacterDatas.Select(c => new CharacterState { data = c }).ToList();
         LotStates = economies.Buildings.GroupBy(b => b.category).Select(c => new LotState(c.First())).ToList();
     }
 }
