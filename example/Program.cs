@@ -7,19 +7,28 @@ public static class Program
 {
     /// <summary>
     /// Starts the game's scene, runs the player loop for the given seconds (default 3) and prints
-    /// the screen. Ad placements named after the seconds are shown at the start, as a player's
-    /// taps on their buttons would.
+    /// the screen. What is named after the seconds happens at the start, as the player's taps or
+    /// the rest of the game would make it: an ad placement's ad is shown ("carnival", "taxbreak"),
+    /// a suitcase is found ("suitcase"), the first building's upgrade is found ("upgrade").
     /// </summary>
     public static void Main(string[] args)
     {
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 3f;
-        var container = Scene.Boot().Container;
-        foreach (var placement in args.Skip(1))
-            container.Resolve<AdService>().ShowAd((AdPlacement)Enum.Parse(typeof(AdPlacement), placement));
+        var game = Scene.Boot().Container;
+        var player = game.Resolve<PlayerData>();
+        foreach (var action in args.Skip(1))
+        {
+            if (action == "suitcase") game.Resolve<SuitcaseRunner>().SuitcasesFound.OnNext(SuitcaseSource.Gift);
+            else if (action == "upgrade")
+            {
+                player.BuildingStates[0].Level.Value += 1;
+                game.Resolve<SuitcaseRunner>().BuildingUpgradeFound.OnNext(new BuildingUpgrade { BuildingState = player.BuildingStates[0] });
+            }
+            else game.Resolve<AdService>().ShowAd((AdPlacement)Enum.Parse(typeof(AdPlacement), action));
+        }
         Engine.Run(seconds);
-        var player = container.Resolve<PlayerData>();
         Console.WriteLine($"--- screen after {seconds} s (frame {Time.frameCount}) ---");
-        Console.WriteLine($"Menu: {container.Resolve<UIState>().MenuOpen.Value}, Gold: {player.Gold.Value}, Gems: {player.Gems.Value}");
+        Console.WriteLine($"Menu: {game.Resolve<UIState>().MenuOpen.Value}, Gold: {player.Gold.Value}, Gems: {player.Gems.Value}");
         Console.Write(Scene.Screen());
     }
 }

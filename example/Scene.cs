@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,12 +17,44 @@ public static class Scene
         var canvas = Child(root, "Canvas");
         Child(canvas, "TouchDetector").AddComponent<TouchDetectorManager>();
 
+        var hud = Child(canvas, "Hud");
+        var suitcases = Child(hud, "Suitcases").AddComponent<SuitcaseManager>();
+        var badge = Child(suitcases.gameObject, "Badge");
+        badge.AddComponent<SuitcaseBadgeManager>();
+        Wire(suitcases, "OpenSuitcaseButton", Child(suitcases.gameObject, "OpenButton").AddComponent<Button>());
+        Wire(suitcases, "SuitcaseAmountBadgeText", Child(badge, "Count").AddComponent<Text>());
+        Wire(suitcases, "SuitcaseAmountBadgeGameObject", badge);
+        var slerps = Child(hud, "Slerps").AddComponent<SlerpManager>();
+        slerps.Pool = Child(hud, "Particles").AddComponent<DorritoLib.Core.PoolManager>();
+        slerps.Target = suitcases.transform;
+        slerps.TargetAnimator = suitcases.gameObject.AddComponent<Animator>();
+        slerps.UiCamera = new GameObject("UiCamera").AddComponent<Camera>();
+        var found = Child(hud, "SuitcaseFound").AddComponent<SuitcaseFoundManager>();
+        found.AdSource = Child(hud, "AdButton").transform;
+        found.slerps = slerps;
+        var info = Child(canvas, "SuitcaseInfo").AddComponent<SuitcaseInfoManager>();
+        info.SlotsContainer = Child(info.gameObject, "Slots");
+        info.SlotPrefab = Resources.Load<GameObject>("StructuresUI/StructureIcons/Category1/Bsns_Lemonade_/Bsns_Lemonade_Lvl1");
+
+        var sequence = Child(canvas, "UpgradeSequence").AddComponent<StructureUpgradeSequenceManager>();
+        sequence.OldBuildingNode = Child(sequence.gameObject, "Before");
+        sequence.NewBuildingNode = Child(sequence.gameObject, "After");
+        sequence.BusinessUpgradedText = Child(sequence.gameObject, "Title").AddComponent<Text>();
+        sequence.UpgradeValue = Child(sequence.gameObject, "Value").AddComponent<Text>();
+        sequence.gameObject.SetActive(false);
+
         var context = new GameObject("SceneContext").AddComponent<SceneContext>();
         var installer = context.gameObject.AddComponent<GameInstaller>();
         installer.Root = root;
         context.Installers.Add(installer);
         context.Run();
         return context;
+    }
+
+    /// <summary>Sets a serialized field, private ones too, as the scene file would.</summary>
+    static void Wire(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
     public static GameObject Child(GameObject parent, string name)

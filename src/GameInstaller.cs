@@ -29,5 +29,7 @@ public class GameInstaller : MonoInstaller
         Container.Bind<GameInstantiator>().AsSingle();
         Container.Bind<CarnivalRunner>().AsSingle().NonLazy();
         Container.Bind<CharacterRunner>().AsSingle().NonLazy();
+        Container.Bind<SuitcaseRunner>().AsSingle();
+        Container.Bind<BlueprintLevels>().AsSingle();
     }
 }

@@ -16,6 +16,8 @@ public class PlayerData
     public ReactiveProperty<int> LifetimeCarnivals = new ReactiveProperty<int>(0);
     public ReactiveProperty<int> CarnivalsUntilPrestige = new ReactiveProperty<int>(0);
     public ReactiveProperty<int> TutorialStep = new ReactiveProperty<int>(0);
+    public ReactiveProperty<int> UnopenedSuitcases = new ReactiveProperty<int>(0);
+    public ReactiveProperty<int> LifetimeSuitcases = new ReactiveProperty<int>(0);
     public ReactiveProperty<BigDouble> Gold = new ReactiveProperty<BigDouble>(0);
     public ReactiveProperty<int> Gems = new ReactiveProperty<int>(0);
     public List<BuildingState> BuildingStates;

@@ -86,3 +86,13 @@ public static class LinqExt
         return list.Count > 0 ? list[list.Count - 1] : fallback();
     }
 }
+
+public static class UnityExt
+{
+    /// <summary>Destroys every child object; their OnDestroy is the notice.</summary>
+    public static void DestroyAndNotifyChildren(this GameObject parent)
+    {
+        foreach (Transform child in parent.transform)
+            UnityEngine.Object.Destroy(child.gameObject);
+    }
+}
