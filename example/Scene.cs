@@ -36,6 +36,15 @@ public static class Scene
         info.SlotsContainer = Child(info.gameObject, "Slots");
         info.SlotPrefab = Resources.Load<GameObject>("StructuresUI/StructureIcons/Category1/Bsns_Lemonade_/Bsns_Lemonade_Lvl1");
 
+        var taxbreaks = Child(canvas, "TaxBreaks").AddComponent<TaxBreaksPopupManager>();
+        taxbreaks.TaxbreakInActiveButton = Child(taxbreaks.gameObject, "StartButton");
+        taxbreaks.InActiveMultiplier = Child(taxbreaks.TaxbreakInActiveButton, "Multiplier").AddComponent<Text>();
+        taxbreaks.InActiveDuration = Child(taxbreaks.TaxbreakInActiveButton, "Duration").AddComponent<Text>();
+        taxbreaks.TaxbreakActiveButton = Child(taxbreaks.gameObject, "ExtendButton");
+        taxbreaks.TaxbreakMultiplierText = Child(taxbreaks.TaxbreakActiveButton, "Multiplier").AddComponent<Text>();
+        taxbreaks.TaxbreakExtendPopupTimerText = Child(taxbreaks.TaxbreakActiveButton, "Timer").AddComponent<Text>();
+        taxbreaks.TaxbreakExtendPopupDescriptionText = Child(taxbreaks.TaxbreakActiveButton, "Description").AddComponent<Text>();
+
         var sequence = Child(canvas, "UpgradeSequence").AddComponent<StructureUpgradeSequenceManager>();
         sequence.OldBuildingNode = Child(sequence.gameObject, "Before");
         sequence.NewBuildingNode = Child(sequence.gameObject, "After");

@@ -31,5 +31,7 @@ public class GameInstaller : MonoInstaller
         Container.Bind<CharacterRunner>().AsSingle().NonLazy();
         Container.Bind<SuitcaseRunner>().AsSingle();
         Container.Bind<BlueprintLevels>().AsSingle();
+        Container.Bind<NewsEventRunner>().AsSingle();
+        Container.Bind<TaxbreakRunner>().AsSingle().NonLazy();
     }
 }

@@ -5,6 +5,12 @@ public class GameSettings
     public float CarnivalDuration = 30f;
     public float CarnivalMaxTapsMultiplier = 0.8f;
     public float CarnivalMaxTapsPerSecondsPerPlot = 5f;
+    // Tax breaks, in seconds.
+    public float TaxbreakDuration = 4 * 3600;
+    public float TaxbreakExtendTime = 4 * 3600;
+    public float TaxbreakMaxDuration = 12 * 3600;
+    public float NewsEventTaxbreakMaxDuration = 24 * 3600;
+    public float TaxbreakProfitMultiplier = 2f;
     // Both lists in ascending TriggerPoint.
     public List<CarnivalBooster> DefaultCarnivalBoosters = new List<CarnivalBooster> {
         new CarnivalBooster { Type = CarnivalBoosterType.Multiplier, TriggerPoint = 0.25f, Amount = 2 },
