@@ -9,7 +9,8 @@ public static class Program
     /// Starts the game's scene, runs the player loop for the given seconds (default 3) and prints
     /// the screen. What is named after the seconds happens at the start, as the player's taps or
     /// the rest of the game would make it: an ad placement's ad is shown ("carnival", "taxbreak"),
-    /// a suitcase is found ("suitcase"), the first building's upgrade is found ("upgrade").
+    /// a suitcase is found ("suitcase"), the first building's upgrade is found ("upgrade"), the
+    /// first lot is chosen for a new building ("replace").
     /// </summary>
     public static void Main(string[] args)
     {
@@ -23,6 +24,11 @@ public static class Program
             {
                 player.BuildingStates[0].Level.Value += 1;
                 game.Resolve<SuitcaseRunner>().BuildingUpgradeFound.OnNext(new BuildingUpgrade { BuildingState = player.BuildingStates[0] });
+            }
+            else if (action == "replace")
+            {
+                game.Resolve<UIState>().MenuOpen.Value = Menu.ReplaceStructures;
+                game.Resolve<UIState>().BuildingToBeReplaced.OnNext(player.LotStates[0]);
             }
             else game.Resolve<AdService>().ShowAd((AdPlacement)Enum.Parse(typeof(AdPlacement), action));
         }

@@ -45,6 +45,11 @@ public static class Scene
         taxbreaks.TaxbreakExtendPopupTimerText = Child(taxbreaks.TaxbreakActiveButton, "Timer").AddComponent<Text>();
         taxbreaks.TaxbreakExtendPopupDescriptionText = Child(taxbreaks.TaxbreakActiveButton, "Description").AddComponent<Text>();
 
+        var replace = Child(canvas, "ReplaceStructures").AddComponent<StructureSelectMenuManager>();
+        replace.ReplacingCardContainer = Child(replace.gameObject, "Replacing");
+        replace.BusinessInventory = Child(replace.gameObject, "Inventory");
+        replace.UnlockedAmount = Child(replace.gameObject, "UnlockedAmount").AddComponent<Text>();
+
         var sequence = Child(canvas, "UpgradeSequence").AddComponent<StructureUpgradeSequenceManager>();
         sequence.OldBuildingNode = Child(sequence.gameObject, "Before");
         sequence.NewBuildingNode = Child(sequence.gameObject, "After");
