@@ -57,9 +57,14 @@ public static class Scene
         sequence.UpgradeValue = Child(sequence.gameObject, "Value").AddComponent<Text>();
         sequence.gameObject.SetActive(false);
 
+        Child(root, "VipGranter").AddComponent<CraftAwayVipGranter>();
+        Child(root, "FarmGranter").AddComponent<FarmBuildingGranter>();
+
         var context = new GameObject("SceneContext").AddComponent<SceneContext>();
         var installer = context.gameObject.AddComponent<GameInstaller>();
         installer.Root = root;
+        installer.CrossPromoButtonContainer = (RectTransform)Child(canvas, "CrossPromoButtons").transform;
+        installer.CrossPromoPopupContainer = (RectTransform)Child(canvas, "CrossPromoPopup").transform;
         context.Installers.Add(installer);
         context.Run();
         return context;

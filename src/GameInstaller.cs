@@ -4,15 +4,19 @@ using Zenject;
 
 /// <summary>
 /// Binds the game's services for the scene. Root is the scene's root object, which holds the
-/// subscriptions of the services.
+/// subscriptions of the services; the cross-promo containers hold the promos' popup and button.
 /// </summary>
 public class GameInstaller : MonoInstaller
 {
     public GameObject Root;
+    public RectTransform CrossPromoPopupContainer;
+    public RectTransform CrossPromoButtonContainer;
 
     public override void InstallBindings()
     {
         Container.Bind<GameObject>().WithId("Root").FromInstance(Root);
+        Container.Bind<RectTransform>().WithId("CrossPromoPopupContainer").FromInstance(CrossPromoPopupContainer);
+        Container.Bind<RectTransform>().WithId("CrossPromoButtonContainer").FromInstance(CrossPromoButtonContainer);
         Container.Bind<Encryptor>().AsSingle();
         Container.Bind<TimeService>().To<UnbiasedTimeService>().AsSingle();
         Container.Bind<TouchDetector>().AsSingle();
@@ -33,5 +37,7 @@ public class GameInstaller : MonoInstaller
         Container.Bind<BlueprintLevels>().AsSingle();
         Container.Bind<NewsEventRunner>().AsSingle();
         Container.Bind<TaxbreakRunner>().AsSingle().NonLazy();
+        Container.Bind<NewBuildingFoundRunner>().AsSingle();
+        Container.Bind<XPromoService>().AsSingle().NonLazy();
     }
 }

@@ -18,6 +18,8 @@ public class PlayerData
     public ReactiveProperty<int> TutorialStep = new ReactiveProperty<int>(0);
     public ReactiveProperty<int> UnopenedSuitcases = new ReactiveProperty<int>(0);
     public ReactiveProperty<int> LifetimeSuitcases = new ReactiveProperty<int>(0);
+    public ReactiveProperty<bool> HasOpenedCraftAwayFromXPromo = new ReactiveProperty<bool>(false);
+    public ReactiveProperty<bool> HasOpenedFarmAwayFromXPromo = new ReactiveProperty<bool>(false);
     public ReactiveProperty<BigDouble> Gold = new ReactiveProperty<BigDouble>(0);
     public ReactiveProperty<int> Gems = new ReactiveProperty<int>(0);
     public List<BuildingState> BuildingStates;

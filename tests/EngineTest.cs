@@ -11,6 +11,7 @@ public abstract class EngineTest : IDisposable
     {
         Engine.Reset();
         Ads.AdNetworks.AdLoaded.Value = true;
+        XPromoPlugin.InstalledApps.Clear();
     }
     public void Dispose() => Engine.Reset();
 }

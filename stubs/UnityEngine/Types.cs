@@ -89,6 +89,15 @@ namespace UnityEngine
         public TextAsset(string text) { this.text = text; }
     }
 
+    // An asset bundle is a folder of assets named as in Resources.
+    public class AssetBundle : Object
+    {
+        string folder;
+        public static AssetBundle LoadFromFile(string path) => Directory.Exists(path) ? new AssetBundle { folder = path, name = Path.GetFileName(path) } : null;
+        public bool Contains(string name) => LoadAsset<GameObject>(name) != null || LoadAsset<TextAsset>(name) != null;
+        public T LoadAsset<T>(string name) where T : Object => Resources.LoadFile(folder, name, typeof(T) == typeof(GameObject) ? typeof(GameObject) : typeof(TextAsset)) as T;
+    }
+
     public class AudioClip : Object { }
     public class AnimationCurve { }
     public class Camera : Behaviour { }
