@@ -34,7 +34,7 @@ public static class Scene
         found.slerps = slerps;
         var info = Child(canvas, "SuitcaseInfo").AddComponent<SuitcaseInfoManager>();
         info.SlotsContainer = Child(info.gameObject, "Slots");
-        info.SlotPrefab = Resources.Load<GameObject>("StructuresUI/StructureIcons/Category1/Bsns_Lemonade_/Bsns_Lemonade_Lvl1");
+        info.SlotPrefab = Resources.Load<GameObject>("SuitcasesUI/Slot");
 
         var taxbreaks = Child(canvas, "TaxBreaks").AddComponent<TaxBreaksPopupManager>();
         taxbreaks.TaxbreakInActiveButton = Child(taxbreaks.gameObject, "StartButton");
