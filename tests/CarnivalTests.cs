@@ -50,8 +50,9 @@ public class CarnivalTests : EngineTest
         Engine.Run(28);
         Assert.Equal(Menu.None, MenuOpen);
         Tap(lot, 5);
+        Engine.Run(1.4f);
         Assert.Equal(0, Player.Gold.Value.ToInt());
-        Engine.Run(1.5f);
+        Engine.Run(0.2f);
         Assert.Equal(1800, Player.Gold.Value.ToInt());
         Assert.Equal(15, Player.Gems.Value);
 
