@@ -6,14 +6,14 @@ public class LocalizationService
 {
     protected Dictionary<string, string> texts;
 
-    public LocalizationService()
+    public LocalizationService() : this(TSVParser.parser.loadResource("localization"))
     {
-        texts = Table(TSVParser.parser.loadResource("localization"));
     }
 
-    protected static Dictionary<string, string> Table(string tsv)
+    /// <summary>The texts of a key/text table with a header row.</summary>
+    protected LocalizationService(string tsv)
     {
-        return TSVParser.parser.parse(tsv).Skip(1).Where(r => r.Length > 1).ToDictionary(r => r[0], r => r[1]);
+        texts = TSVParser.parser.parse(tsv).Skip(1).Where(r => r.Length > 1).ToDictionary(r => r[0], r => r[1]);
     }
 
     public virtual string Text(string key, params object[] args)

@@ -46,10 +46,9 @@ public class OverrideLocalization : LocalizationService
 {
     private LocalizationService fallback;
 
-    public OverrideLocalization(LocalizationService fallback, string tsv)
+    public OverrideLocalization(LocalizationService fallback, string tsv) : base(tsv)
     {
         this.fallback = fallback;
-        texts = Table(tsv);
     }
 
     public override string Text(string key, params object[] args)

@@ -80,6 +80,7 @@ namespace UnityEngine
 
         internal static void DestroyNow(Object o)
         {
+            if (o is Transform t) o = t.gameObject;
             if (o is null || o.dying) return;
             o.dying = true;
             if (o is GameObject go)
@@ -91,7 +92,6 @@ namespace UnityEngine
                 objects.Remove(go);
                 return;
             }
-            if (o is Transform t) { o.dying = false; DestroyNow(t.gameObject); return; }
             if (o is MonoBehaviour b)
             {
                 b.Deactivate();
