@@ -90,7 +90,7 @@ public class FrequencyCaps {
     }
     #endregion
     public IObservable<bool> placementEnabledByCapping(AdPlacement placement) {
-        IObservable<IEnumerable<AdPlacement>> hasPlacement = placementsForCapping.Select(l => l.Where(p => p == placement)).Where(l => l.Count() > 0);
+        IObservable<IEnumerable<AdPlacement>> hasPlacement = placementsForCapping.Select(l => l.Where(p => p == placement));
         IObservable<int> amountChanges = hasPlacement.Select(Enumerable.Count);
         IObservable<FrequencyCap> capChanges = RangeChanges.Select(t => CurrentCap(t, placement));
         // Counts only today's watches; with cap size 3, the third watch disables.

@@ -6,7 +6,7 @@ using Zenject;
 
 public class CarnivalTests : EngineTest
 {
-    readonly DiContainer game;
+    DiContainer game;
     public CarnivalTests() => game = Scene.Boot().Container;
     CarnivalRunner Carnival => game.Resolve<CarnivalRunner>();
     PlayerData Player => game.Resolve<PlayerData>();
@@ -127,6 +127,25 @@ public class CarnivalTests : EngineTest
             Engine.Run(2, 1);
         }
         Assert.False(enabled);
+    }
+
+    [Fact]
+    public void ACappedPlacementIsEnabledAgainOnTheNextDay()
+    {
+        Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
+        ((UnbiasedTimeService)game.Resolve<TimeService>()).SyncFromServerTime(System.DateTime.UtcNow.Date.AddMinutes(-40).Ticks);
+        Engine.Reset();
+        game = Scene.Boot().Container;
+        bool enabled = false;
+        game.Resolve<FrequencyCaps>().placementEnabledByCapping(AdPlacement.carnival).Subscribe(e => enabled = e);
+        for (int watch = 1; watch <= 3; watch++)
+        {
+            WatchAd(AdPlacement.carnival);
+            Engine.Run(601, 1);
+        }
+        Assert.False(enabled);
+        Engine.Run(600, 1);
+        Assert.True(enabled);
     }
 
     [Fact]
