@@ -28,7 +28,7 @@ public abstract class SingletonMonoPersistent<T> : MonoBehaviour where T : Singl
 
     protected virtual void Awake()
     {
-        if (m_instance == null)
+        if (m_instance == null || m_instance == this)
         {
             m_instance = this as T;
             DontDestroyOnLoad(m_instance);

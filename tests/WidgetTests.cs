@@ -9,6 +9,7 @@ using Xunit;
 public class WidgetTests : EngineTest
 {
     class Single : SingletonMonoPersistent<Single> { }
+    class ReadsSingleOnAwake : MonoBehaviour { void Awake() => _ = Single.Instance; }
 
     static void Click(GameObject target) => ExecuteEvents.Execute(target, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
 
@@ -97,9 +98,14 @@ public class WidgetTests : EngineTest
     }
 
     [Fact]
-    public void PersistentSingletonDestroysALaterCopy()
+    public void PersistentSingletonKeepsTheFirstCopyReadBeforeItsAwakeAndDestroysALaterOne()
     {
-        var first = new GameObject().AddComponent<Single>();
+        var scene = new GameObject("Scene");
+        scene.SetActive(false);
+        scene.AddComponent<ReadsSingleOnAwake>();
+        var first = scene.AddComponent<Single>();
+        scene.SetActive(true);
+        Assert.True(first != null);
         var second = new GameObject("copy");
         second.AddComponent<Text>();
         second.AddComponent<Single>();
