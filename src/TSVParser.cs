@@ -108,7 +108,7 @@ public class TSVParser
         
         foreach (string[] arr in records)
         {
-            Debug.Log("tsv row: " + arr);
+            Debug.Log("tsv row: " + string.Join("\t", arr));
         }
     }
 }

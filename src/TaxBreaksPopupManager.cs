@@ -32,8 +32,8 @@ public class TaxBreaksPopupManager : MonoBehaviour
     void Init()
     {
         // Initial states
-        taxbreakRunner.TaxbreakProfitMultiplierText.SubscribeToText(InActiveMultiplier);
-        taxbreakRunner.TaxbreakProfitMultiplierText.SubscribeToText(TaxbreakMultiplierText);
+        taxbreakRunner.TaxbreakProfitMultiplierText.SubscribeToText(InActiveMultiplier).AddTo(this);
+        taxbreakRunner.TaxbreakProfitMultiplierText.SubscribeToText(TaxbreakMultiplierText).AddTo(this);
 
         // Constant duration
         InActiveDuration.text = localization.Text("taxbreaks.duration.short", TaxBreaksWorldManager.hours(gameSettings.TaxbreakDuration));
