@@ -12,6 +12,7 @@ public abstract class EngineTest : IDisposable
         Engine.Reset();
         Ads.AdNetworks.AdLoaded.Value = true;
         XPromoPlugin.InstalledApps.Clear();
+        Application.persistentDataPath = null;
     }
     public void Dispose() => Engine.Reset();
 }
