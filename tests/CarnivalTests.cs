@@ -111,8 +111,12 @@ public class CarnivalTests : EngineTest
     }
 
     [Fact]
-    public void ShippedFrequencyCapsDisableByCountAndCooldown()
+    public void ShippedFrequencyCapsDisableByCountAndCooldownUntilTheNextDay()
     {
+        Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
+        ((UnbiasedTimeService)game.Resolve<TimeService>()).SyncFromServerTime(System.DateTime.UtcNow.Date.AddMinutes(-40).Ticks);
+        Engine.Reset();
+        game = Scene.Boot().Container;
         var caps = game.Resolve<FrequencyCaps>();
         bool enabled = false;
         caps.placementEnabledByCapping(AdPlacement.carnival).Subscribe(e => enabled = e);
@@ -127,23 +131,7 @@ public class CarnivalTests : EngineTest
             Engine.Run(2, 1);
         }
         Assert.False(enabled);
-    }
-
-    [Fact]
-    public void ACappedPlacementIsEnabledAgainOnTheNextDay()
-    {
-        Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
-        ((UnbiasedTimeService)game.Resolve<TimeService>()).SyncFromServerTime(System.DateTime.UtcNow.Date.AddMinutes(-40).Ticks);
-        Engine.Reset();
-        game = Scene.Boot().Container;
-        bool enabled = false;
-        game.Resolve<FrequencyCaps>().placementEnabledByCapping(AdPlacement.carnival).Subscribe(e => enabled = e);
-        for (int watch = 1; watch <= 3; watch++)
-        {
-            WatchAd(AdPlacement.carnival);
-            Engine.Run(601, 1);
-        }
-        Assert.False(enabled);
+        // Midnight comes at 40 minutes played, before the next cap row at 60.
         Engine.Run(600, 1);
         Assert.True(enabled);
     }
