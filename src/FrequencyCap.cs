@@ -24,12 +24,12 @@ public class FrequencyCapOfStartingMinute
     }
 }
 
-public class ue<TIndex, TPlacement>
+public class PlacementIndex<TIndex, TPlacement>
 {
     public TIndex index;
     public TPlacement placement;
 
-    public ue(TIndex index, TPlacement placement)
+    public PlacementIndex(TIndex index, TPlacement placement)
     {
         this.index = index;
         this.placement = placement;

@@ -43,7 +43,7 @@ public class FrequencyCaps {
     public static Dictionary<AdPlacement, List<FrequencyCapOfStartingMinute>> parse() {
         var data = TSVParser.parser.parseResource(FILE);
         var dict = new Dictionary<AdPlacement, List<FrequencyCapOfStartingMinute>>();
-        List<ue<int, AdPlacement>> placementIndexes = data.First().Select((name, i) => new ue<int, AdPlacement>(i, parsePlacement(name))).Where(p => p.placement != AdPlacement.none).ToList();
+        List<PlacementIndex<int, AdPlacement>> placementIndexes = data.First().Select((name, i) => new PlacementIndex<int, AdPlacement>(i, parsePlacement(name))).Where(p => p.placement != AdPlacement.none).ToList();
         // The first two rows hold no caps; column 0 of the rest is the starting minute, expected
         // in ascending order.
         data = data.Skip(2);
