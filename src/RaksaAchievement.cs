@@ -6,9 +6,9 @@ public class RaksaAchievement
 	/// <summary>
 	/// Stores the id and data as given, with no checks.
 	/// </summary>
-	public RaksaAchievement(string s, AchievementData d) 
+	public RaksaAchievement(string id, AchievementData data) 
 	{
-		id = s;
-		Data = d;
+		this.id = id;
+		Data = data;
 	}
 }

@@ -23,15 +23,15 @@ public class SuitcaseFoundManager : MonoBehaviour
     {
         // Both subscriptions below share this one-second delay and end when this object is
         // destroyed, so they need no AddTo.
-        var connectable = suitcaseRunner.SuitcasesFound.Delay(TimeSpan.FromSeconds(1f)).TakeUntilDestroy(this);
-        connectable.Select(s => sourceToTransform(s)).Subscribe(source =>
+        var delayedSuitcasesFound = suitcaseRunner.SuitcasesFound.Delay(TimeSpan.FromSeconds(1f)).TakeUntilDestroy(this);
+        delayedSuitcasesFound.Select(s => sourceToTransform(s)).Subscribe(source =>
         {
             slerps.SlerpFromHud(source.position);
         });
 
         // The key ends in the source's string form, so each SuitcaseSource value needs a matching
         // localization key.
-        connectable.Select(s => "Suitcase.Found.From" + s)
+        delayedSuitcasesFound.Select(s => "Suitcase.Found.From" + s)
             .Select(key => localization.Text(key))
             .Subscribe(message =>
             {

@@ -17,6 +17,6 @@ public class ToggleChange : MonoBehaviour
         // This fires only on pointer clicks, not on isOn set from code. It fires when isOn then
         // equals fireWhenToggledOn.
         toggle.OnPointerClickAsObservable()
-            .Where(_ => toggle.isOn == fireWhenToggledOn).Subscribe(amount => OnChange.Invoke()).AddTo(this);
+            .Where(_ => toggle.isOn == fireWhenToggledOn).Subscribe(_ => OnChange.Invoke()).AddTo(this);
     }
 }

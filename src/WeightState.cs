@@ -15,9 +15,9 @@ public class WeightState<T>
 	public void AdWatched()
 	{
 		// Steps one set forward but stops at the last one: with 3 sets, index 2 stays 2.
-		var nn = currentIndex.Value < weights.Length-1 ? 1:0;
+		var step = currentIndex.Value < weights.Length-1 ? 1:0;
 		// Force-notify so subscribers still hear each watched ad once the index stops moving.
-		currentIndex.SetValueAndForceNotify(currentIndex.Value + nn);
+		currentIndex.SetValueAndForceNotify(currentIndex.Value + step);
 	}
 
 	public List<WeightedObject<T>> CurrentWeights()
