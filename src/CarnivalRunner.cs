@@ -66,7 +66,6 @@ public class CarnivalRunner  {
         CarnivalStarts = CarnivalEventOn
             .Where(isOn => isOn);
         CarnivalStarts
-            .Where(b => b)  
             .Subscribe(_ => {
                 playerData.LifetimeCarnivals.Value += 1;
                 playerData.CarnivalsUntilPrestige.Value += 1;
@@ -201,12 +200,10 @@ public class CarnivalRunner  {
         // Taps per plot are the duration times the lower of the per-second cap and 10000000
         // divided by the round length. With a duration of 30, a cap of 5 and a round length of
         // 4000000, that gives 30 × min(5, 2.5) = 75.
-        float taps = gameSettings.CarnivalDuration *
+        return gameSettings.CarnivalDuration *
              Mathf.Min(
                 gameSettings.CarnivalMaxTapsPerSecondsPerPlot,
                 10000000f /r.fullRoundLength.Value);
-
-        return taps;
     }
 }
 public enum CarnivalBoosterType {

@@ -98,7 +98,7 @@ public class FrequencyCaps {
 
         // With no watch of this placement, LastOrDefault yields DateTime.MinValue, so the cooldown
         // is already over.
-        IObservable<DateTime> lastWatch = baseData.AdsWatched.ObserveCountChanged(true).Select(_ => baseData.AdsWatched.Where(h => h.placement == placement).Select(h => new DateTime(h.time)).LastOrDefault()).Where(t => true);
+        IObservable<DateTime> lastWatch = baseData.AdsWatched.ObserveCountChanged(true).Select(_ => baseData.AdsWatched.Where(h => h.placement == placement).Select(h => new DateTime(h.time)).LastOrDefault());
         IObservable<bool> cooldown = capChanges.CombineLatest(lastWatch, (caps, watched) => {
             DateTime readyTime = watched.Add(caps.coolDown);
             TimeSpan remaining = readyTime.Subtract(new DateTime(timeService.NowTicks()));
@@ -107,10 +107,9 @@ public class FrequencyCaps {
             // timer when cap or last watch changes.
             return remaining.TotalSeconds <= 0 ? ready : ready.Concat(Observable.Return(true).Delay(remaining));
         }).Switch().StartWith(true);
-        IObservable<bool> enabled = byAmount.CombineLatest(cooldown, (l, r) => {
+        return byAmount.CombineLatest(cooldown, (l, r) => {
             return l && r;
         }).DistinctUntilChanged();
-        return enabled;
     }
 
 

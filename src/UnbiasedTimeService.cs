@@ -32,8 +32,8 @@ public class UnbiasedTimeService : TimeService
         SyncUnbiasedTime();
         
         // Re-anchored next frame and one frame after each resume, so background time is counted.
-        UniRx.ObservableExtensions.Subscribe(UniRx.Observable.NextFrame(), _ => { SyncUnbiasedTime(); }).AddTo(root);
-        UniRx.ObservableExtensions.Subscribe(UniRx.Observable.Where(UniRx.Observable.EveryApplicationPause(), p => !p).DelayFrame(1), _ => { SyncUnbiasedTime(); }).AddTo(root);
+        Observable.NextFrame().Subscribe(_ => { SyncUnbiasedTime(); }).AddTo(root);
+        Observable.EveryApplicationPause().Where(p => !p).DelayFrame(1).Subscribe(_ => { SyncUnbiasedTime(); }).AddTo(root);
     }
 
     public DateTime NowUTC()
