@@ -197,13 +197,13 @@ public class CarnivalRunner  {
                 .Aggregate((a, b) => Observable.Merge(a, b))
                 .TakeUntil(CarnivalEnds);
     private float expectedMaxTapsForPlot(LotEconomyRunner r) {
-        // Taps per plot are the duration times the lower of the per-second cap and 10000000
-        // divided by the round length. With a duration of 30, a cap of 5 and a round length of
-        // 4000000, that gives 30 × min(5, 2.5) = 75.
+        // Taps per plot are the duration times the lower of the per-second cap and the rounds per
+        // second, a second's ticks divided by the round length in ticks. With a duration of 30, a
+        // cap of 5 and a round length of 4000000, that gives 30 × min(5, 2.5) = 75.
         return gameSettings.CarnivalDuration *
              Mathf.Min(
                 gameSettings.CarnivalMaxTapsPerSecondsPerPlot,
-                10000000f /r.fullRoundLength.Value);
+                TimeSpan.TicksPerSecond /r.fullRoundLength.Value);
     }
 }
 public enum CarnivalBoosterType {

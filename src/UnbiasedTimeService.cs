@@ -45,8 +45,8 @@ public class UnbiasedTimeService : TimeService
 
     public long NowTicks()
     {
-        // Elapsed unscaled seconds times 1e7 gives ticks, so 2.5 s adds 25,000,000.
-        return zeroTicks + Convert.ToInt64((Time.unscaledTime - zeroUnityTime) * 1e+7f) - serverUtcOffset;
+        // Elapsed unscaled seconds times ticks per second gives ticks, so 2.5 s adds 25,000,000.
+        return zeroTicks + Convert.ToInt64((Time.unscaledTime - zeroUnityTime) * TimeSpan.TicksPerSecond) - serverUtcOffset;
     }
 
     public long SyncFromServerTime(long serverTicks)
